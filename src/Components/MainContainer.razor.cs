@@ -1,0 +1,181 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.CompilerServices;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
+using MudBlazor;
+
+namespace BlazorComponents.Components
+{
+    /// <summary>
+    /// Page frame: a primary-colored band, a card with header, filters and content, and an
+    /// end-anchored drawer whose visibility follows Open.
+    /// </summary>
+    public class MainContainer : ComponentBase
+    {
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        {
+            __builder.AddMarkupContent(0, "<div style=\"background-color:var(--mud-palette-primary); height:104px;color:white\"></div>\r\n    ");
+            __builder.OpenElement(1, "div");
+            // The negative top margin pulls the card up over the 104px colored band so the band
+            // shows behind the card's top edge.
+            __builder.AddAttribute(2, "style", "margin-top:-114px;height: calc(100vh - 80px);");
+            __builder.AddAttribute(3, "class", "animate__flash");
+            __builder.OpenComponent<MudCard>(4);
+            __builder.AddAttribute(5, "Class", "m-4");
+            // The card is 28px shorter than its wrapper, leaving room for the m-4 margin, and
+            // scrolls horizontally when content is wider.
+            __builder.AddAttribute(6, "Style", "height: calc(100vh - 108px); overflow-x:auto");
+            __builder.AddAttribute(7, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+            {
+                __builder2.OpenComponent<MudCardHeader>(8);
+                __builder2.AddAttribute(9, "Class", "pb-0");
+                __builder2.AddAttribute(10, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                {
+                    // With no BackRoute only a static icon is shown; any non-blank BackRoute turns
+                    // it into a back-arrow button.
+                    if (string.IsNullOrWhiteSpace(BackRoute))
+                    {
+                        __builder3.OpenComponent<MudIcon>(11);
+                        __builder3.AddAttribute(12, "Icon", RuntimeHelpers.TypeCheck<string>(Icono));
+                        __builder3.AddAttribute(13, "Class", "mr-2");
+                        __builder3.AddAttribute(14, "Size", RuntimeHelpers.TypeCheck<Size>(Size.Medium));
+                        __builder3.CloseComponent();
+                    }
+                    else
+                    {
+                        __builder3.OpenComponent<MudIconButton>(15);
+                        __builder3.AddAttribute(16, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
+                        __builder3.AddAttribute(17, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        // Navigates within the app without forcing a full page load.
+                        __builder3.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
+                        __builder3.CloseComponent();
+                    }
+                    __builder3.OpenElement(19, "h5");
+                    __builder3.AddAttribute(20, "class", "mt-2");
+                    __builder3.AddContent(21, Titulo);
+                    __builder3.CloseElement();
+                }));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(22, "\r\n        ");
+                __builder2.OpenComponent<MudCardContent>(23);
+                __builder2.AddAttribute(24, "Class", "pt-2 px-4 pb-4");
+                __builder2.AddAttribute(25, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                {
+                    // Filters render above Content, and either may be omitted without leaving an
+                    // empty placeholder.
+                    if (Filters != null)
+                    {
+                        __builder3.AddContent(26, Filters);
+                    }
+                    if (Content != null)
+                    {
+                        __builder3.AddContent(27, Content);
+                    }
+                }));
+                __builder2.CloseComponent();
+            }));
+            __builder.CloseComponent();
+            __builder.CloseElement();
+            // The page draws its own dimming layer because the drawer's built-in overlay is
+            // disabled below.
+            if (Open)
+            {
+                __builder.AddMarkupContent(28, "<div class=\"ui-overlay-c\" style=\"elevation:0\"></div>");
+            }
+            __builder.OpenComponent<MudDrawer>(29);
+            __builder.AddAttribute(30, "Anchor", RuntimeHelpers.TypeCheck<Anchor>(Anchor.End));
+            __builder.AddAttribute(31, "Elevation", RuntimeHelpers.TypeCheck<int>(1));
+            // With the built-in overlay off, clicks outside the drawer do not close it; only the
+            // header button or the parent changing Open does.
+            __builder.AddAttribute(32, "DisableOverlay", RuntimeHelpers.TypeCheck<bool>(true));
+            __builder.AddAttribute(33, "Variant", RuntimeHelpers.TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
+            __builder.AddAttribute(34, "Width", RuntimeHelpers.TypeCheck<string>(DrawerSize));
+            __builder.AddAttribute(35, "Style", "margin-top:64px!important");
+            __builder.AddAttribute(36, "Open", RuntimeHelpers.TypeCheck<bool>(Open));
+            // Two-way binding writes the drawer's requested state back into Open locally; the
+            // parent's value takes over again on its next render.
+            __builder.AddAttribute(37, "OpenChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => Open = __value, Open))));
+            __builder.AddAttribute(38, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+            {
+                __builder2.OpenComponent<MudDrawerHeader>(39);
+                __builder2.AddAttribute(40, "Class", "ml-0 pl-0");
+                __builder2.AddAttribute(41, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                {
+                    __builder3.OpenComponent<MudText>(42);
+                    __builder3.AddAttribute(43, "Typo", RuntimeHelpers.TypeCheck<Typo>(Typo.h6));
+                    __builder3.AddAttribute(44, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder4) =>
+                    {
+                        __builder4.OpenComponent<MudIconButton>(45);
+                        __builder4.AddAttribute(46, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
+                        __builder4.AddAttribute(47, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        // Closing only raises OnCloseDrawer; the parent must set Open to false,
+                        // since this button does not change Open itself.
+                        __builder4.AddAttribute(48, "OnClick", RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync())));
+                        __builder4.CloseComponent();
+                        __builder4.AddMarkupContent(49, "\r\n            ");
+                        __builder4.AddContent(50, TituloDrawer);
+                    }));
+                    __builder3.CloseComponent();
+                }));
+                __builder2.CloseComponent();
+                __builder2.AddMarkupContent(51, "\r\n    ");
+                __builder2.OpenComponent<MudDrawerContainer>(52);
+                // Bottom padding keeps the last drawer items clear of the 64px top offset applied
+                // to the drawer.
+                __builder2.AddAttribute(53, "Style", "padding-bottom:80px");
+                __builder2.AddAttribute(54, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                {
+                    if (DrawerContent != null)
+                    {
+                        __builder3.AddContent(55, DrawerContent);
+                    }
+                }));
+                __builder2.CloseComponent();
+            }));
+            __builder.CloseComponent();
+            __builder.AddMarkupContent(56, "\r\n");
+            // Fixed, full-screen semi-transparent layer used by the overlay div rendered while
+            // Open is true.
+            __builder.AddMarkupContent(57, "<style>\r\n    .ui-overlay-c {\r\n        background: rgba(0, 0, 0, 0.5);\r\n        position: fixed;\r\n        width: 100%;\r\n        height: 100%;\r\n        top: 0;\r\n        left: 0;\r\n        text-align: center;\r\n    }\r\n</style>");
+        }
+
+        [Parameter]
+        public RenderFragment Content { get; set; }
+
+        [Parameter]
+        public RenderFragment Filters { get; set; }
+
+        [Parameter]
+        public RenderFragment DrawerContent { get; set; }
+
+        [Parameter]
+        public string BackRoute { get; set; } = string.Empty;
+
+        [Parameter]
+        public string Titulo { get; set; } = string.Empty;
+
+        [Parameter]
+        public string TituloDrawer { get; set; } = string.Empty;
+
+        [Parameter]
+        public string Icono { get; set; } = string.Empty;
+
+        [Parameter]
+        public bool Open { get; set; }
+
+        /// <summary>
+        /// Any CSS width string is passed straight to the drawer; 350px when not set.
+        /// </summary>
+        [Parameter]
+        public string DrawerSize { get; set; } = "350px";
+
+        /// <summary>
+        /// Invoked from the drawer's back button with the default bool value, false.
+        /// </summary>
+        [Parameter]
+        public EventCallback<bool> OnCloseDrawer { get; set; }
+
+        [Inject]
+        NavigationManager navigationManager { get; set; }
+    }
+}
