@@ -27,7 +27,9 @@ namespace BlazorComponents.Components
             {
                 // The filter only fires OnDebounceIntervalElapsed 300 ms after the last keystroke,
                 // so typing does not request a page per character.
-                this.Filter.DebounceInterval = 300;
+                // MudBlazor keeps it in its own parameter state, so it is handed through the field's
+                // parameters.
+                this.Filter.SetParametersAsync(ParameterView.FromDictionary(new Dictionary<string, object> { ["DebounceInterval"] = 300d }));
                 // Restores the filter text from the last PaginationChange this table built, so a
                 // re-render keeps what the user had searched.
                 this.Filter.Value = paginationChange.Filtro;
@@ -40,7 +42,7 @@ namespace BlazorComponents.Components
 
         /// <summary>
         /// A finished filter edit is treated like a page-size change with the same size: it resets
-        /// to page 0 and, under server loading, sends the new filter text.
+        /// to the first page and, under server loading, sends the new filter text.
         /// </summary>
         private void OnDebounceIntervalElapsed()
         {
@@ -91,11 +93,10 @@ namespace BlazorComponents.Components
             CalculatePages();
             if (ServerLoading)
             {
-                // Pagina 0 marks the first page here, while PageChanged passes the pager's 1-based
-                // index, so the receiver sees both numbering schemes.
+                // Pagina is 1-based, as the pager's index that PageChanged passes.
                 paginationChange = new PaginationChange()
                 {
-                    Pagina = 0,
+                    Pagina = 1,
                     Tamanio = RowsPerPage,
                     Filtro = this.Filter?.Value,
                     Total = TotalRows
@@ -108,7 +109,7 @@ namespace BlazorComponents.Components
         }
 
         /// <summary>
-        /// Unlike RowsPerPageChanged, this PaginationChange carries no Filtro, and the request is
+        /// Like RowsPerPageChanged, this PaginationChange carries the Filtro; the request is
         /// sent whether or not ServerLoading is set.
         /// </summary>
         private void PageChanged(int index)
@@ -118,6 +119,7 @@ namespace BlazorComponents.Components
             {
                 Pagina = index,
                 Tamanio = RowsPerPage,
+                Filtro = this.Filter?.Value,
                 Total = TotalRows
             };
             GetPage.InvokeAsync(paginationChange);
@@ -175,17 +177,12 @@ namespace BlazorComponents.Components
         {
             foreach (var column in ColumnDefs)
             {
-                // Columns with a toggle, or with no DefaultSort value, get a plain header; a
-                // column whose DefaultSort is false and whose DefaultSortDesc is not true emits no
-                // header at all, which misaligns it with the row cells.
+                // Columns with a toggle, or with no DefaultSort value, get a plain header; every
+                // column gets exactly one header cell, so headers stay aligned with the row cells.
                 if (column.Toogle == null && column.DefaultSort.HasValue)
                 {
-                    if (column.DefaultSort == true)
-                        BuildSortableHeader(builder, 10, column, SortDirection.Ascending);
-                    // If both flags are true, the column gets two header cells, one for each
-                    // direction.
-                    if (column.DefaultSortDesc == true)
-                        BuildSortableHeader(builder, 18, column, SortDirection.Descending);
+                    BuildSortableHeader(builder, 10, column, column.DefaultSort == true ? SortDirection.Ascending
+                        : column.DefaultSortDesc == true ? SortDirection.Descending : SortDirection.None);
                 }
                 else
                 {
@@ -198,8 +195,7 @@ namespace BlazorComponents.Components
         }
 
         /// <summary>
-        /// Every child frame is numbered relative to sequence, so the ascending (10..17) and
-        /// descending (18..25) ranges stay apart.
+        /// Every child frame is numbered relative to sequence (10..17).
         /// </summary>
         private void BuildSortableHeader(RenderTreeBuilder builder, int sequence, ColumnSource<T> column, SortDirection direction)
         {
@@ -236,10 +232,10 @@ namespace BlazorComponents.Components
                     builder.AddAttribute(59, "ChildContent", (RenderFragment)(cell =>
                     {
                         cell.OpenComponent<MudSwitch<bool>>(60);
-                        cell.AddAttribute(61, "Checked", column.Toogle.Value.Invoke(context));
-                        // The switch does not change its own Checked value; the action must update
+                        cell.AddAttribute(61, "Value", column.Toogle.Value.Invoke(context));
+                        // The switch does not change its own Value; the action must update
                         // the item so the next Value read reflects the change.
-                        cell.AddAttribute(62, "CheckedChanged", EventCallback.Factory.Create<bool>(this, (bool value) => column.Toogle.Action.Invoke(context, value)));
+                        cell.AddAttribute(62, "ValueChanged", EventCallback.Factory.Create<bool>(this, (bool value) => column.Toogle.Action.Invoke(context, value)));
                         cell.AddAttribute(63, "Color", Color.Primary);
                         cell.CloseComponent();
                     }));

@@ -87,7 +87,7 @@ namespace BlazorComponents.Components
             __builder.AddAttribute(31, "Elevation", RuntimeHelpers.TypeCheck<int>(1));
             // With the built-in overlay off, clicks outside the drawer do not close it; only the
             // header button or the parent changing Open does.
-            __builder.AddAttribute(32, "DisableOverlay", RuntimeHelpers.TypeCheck<bool>(true));
+            __builder.AddAttribute(32, "Overlay", RuntimeHelpers.TypeCheck<bool>(false));
             __builder.AddAttribute(33, "Variant", RuntimeHelpers.TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
             __builder.AddAttribute(34, "Width", RuntimeHelpers.TypeCheck<string>(DrawerSize));
             __builder.AddAttribute(35, "Style", "margin-top:64px!important");

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -6,8 +7,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace BlazorComponents.Components
 {
     /// <summary>
-    /// Sends visitors whose authentication state has no identity to the login page, keeping their
-    /// current path as returnUrl.
+    /// Sends visitors who are not signed in to the login page, keeping their current path and
+    /// query, encoded, as returnUrl.
     /// </summary>
     public class RedirectToLogin : ComponentBase
     {
@@ -21,9 +22,8 @@ namespace BlazorComponents.Components
         {
             var authState = await AuthenticationStateTask;
 
-            // Checks only for a missing identity, not IsAuthenticated; a present but
-            // unauthenticated identity does not redirect.
-            if (authState?.User?.Identity is null)
+            // A missing identity and an unauthenticated one both redirect.
+            if (authState?.User?.Identity is null || !authState.User.Identity.IsAuthenticated)
             {
                 var returnUrl = Navigation.ToBaseRelativePath(Navigation.Uri);
 
@@ -34,9 +34,8 @@ namespace BlazorComponents.Components
                 }
                 else
                 {
-                    // The path is inserted without URL encoding, so its own query string merges
-                    // into the login URL's.
-                    Navigation.NavigateTo($"/login?returnUrl={returnUrl}", true);
+                    // The path is encoded, so its own query string stays inside returnUrl.
+                    Navigation.NavigateTo($"/login?returnUrl={Uri.EscapeDataString(returnUrl)}", true);
                 }
             }
         }

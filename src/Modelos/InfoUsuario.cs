@@ -1,0 +1,6 @@
+namespace Shared.Modelos
+{
+    public class InfoUsuario
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BlazorComponents.Models
+{
+    public class APIUrlCliente
+    {
+    }
+}

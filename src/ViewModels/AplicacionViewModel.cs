@@ -1,0 +1,6 @@
+namespace Sistemas.Modelos.ViewModels
+{
+    public class AplicacionViewModel
+    {
+    }
+}
