@@ -46,6 +46,9 @@ namespace BlazorComponents.Tests
                     new BrowserViewportEventArgs(Guid.Empty, new BrowserWindowSize { Width = 1920, Height = 1080 }, Breakpoint.Xl, true))).Wait();
         }
 
+        private static void ChoosePage(IRenderedComponent<DynamicTable<Row>> cut, int page) =>
+            cut.FindAll(".mud-pagination-item button").First(b => b.TextContent.Trim() == page.ToString()).Click();
+
         private void ChoosePageSize(IRenderedComponent<DynamicTable<Row>> cut, int size)
         {
             ReportWideScreen(cut);
@@ -134,7 +137,7 @@ namespace BlazorComponents.Tests
             var cut = RenderTable(new() { NameColumn() }, p => p.Add(x => x.Data, Rows(12)));
             Assert.Equal(3, cut.FindComponent<MudPagination>().Instance.Count);
 
-            cut.FindAll(".mud-pagination-item button").First(b => b.TextContent.Trim() == "2").Click();
+            ChoosePage(cut, 2);
             Assert.Equal(new[] { "n6", "n7", "n8", "n9", "n10" }, FirstCells(cut));
 
             ChoosePageSize(cut, 10);
@@ -148,7 +151,7 @@ namespace BlazorComponents.Tests
             var cut = RenderTable(new() { NameColumn() }, p => p.Add(x => x.Data, Rows(5)).Add(x => x.ServerLoading, true).Add(x => x.TotalRows, 23).Add(x => x.GetPage, requests.Add));
             Assert.Equal(5, cut.FindComponent<MudPagination>().Instance.Count);
 
-            cut.FindAll(".mud-pagination-item button").First(b => b.TextContent.Trim() == "3").Click();
+            ChoosePage(cut, 3);
             ChoosePageSize(cut, 10);
 
             cut.WaitForAssertion(() => Assert.Equal(new[] { (3, 5, 23), (1, 10, 23) }, requests.Select(r => (r.Pagina, r.Tamanio, r.Total))));
@@ -170,7 +173,7 @@ namespace BlazorComponents.Tests
 
             cut.Render();
             Assert.Equal("n1", filter.Instance.Value);
-            cut.FindAll(".mud-pagination-item button").First(b => b.TextContent.Trim() == "2").Click();
+            ChoosePage(cut, 2);
             Assert.Equal((2, "n1"), (requests[1].Pagina, requests[1].Filtro));
         }
 
