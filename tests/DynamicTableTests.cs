@@ -114,8 +114,8 @@ namespace BlazorComponents.Tests
                 {
                     new() { ToolTip = "Editar", Icon = Icons.Material.Filled.Edit, Action = r => calls.Add("edit " + r.Name) },
                     new() { ToolTip = "Borrar", Icon = Icons.Material.Filled.Delete, HideCondition = r => r.Age == 1, Action = r => calls.Add("del " + r.Name) },
-                    new() { IsMoreOptions = true, ToolTip = "Más", Icon = Icons.Material.Filled.MoreVert,
-                        MoreOptions = new() { new() { Label = "Detalle", Action = r => calls.Add("detail " + r.Name) } } },
+                    new() { IsMoreOptions = true, ToolTip = "Más", Icon = Icons.Material.Filled.MoreVert, Color = Color.Secondary,
+                        MoreOptions = new() { new() { Label = "Detalle", Icon = Icons.Material.Filled.Info, Action = r => calls.Add("detail " + r.Name) } } },
                 },
             };
             var cut = RenderTable(new() { column }, p => p.Add(x => x.Data, Rows(2)));
@@ -126,6 +126,7 @@ namespace BlazorComponents.Tests
 
             OperationButtons(1)[1].Click();
             cut.FindAll("tbody tr")[1].QuerySelector(".mud-menu button").Click();
+            Assert.NotNull(popovers.Find(".mud-popover-open .mud-list-item .mud-secondary-text.mud-icon-size-small"));
             popovers.Find(".mud-popover-open .mud-list-item").Click();
 
             Assert.Equal(new[] { "del n2", "detail n2" }, calls);
@@ -175,6 +176,13 @@ namespace BlazorComponents.Tests
             Assert.Equal("n1", filter.Instance.Value);
             ChoosePage(cut, 2);
             Assert.Equal((2, "n1"), (requests[1].Pagina, requests[1].Filtro));
+
+            var clientFilter = Ctx.Render<MudTextField<string>>();
+            var client = RenderTable(new() { NameColumn() }, p => p.Add(x => x.Data, Rows(5)).Add(x => x.Filter, clientFilter.Instance));
+            clientFilter.Find("input").Input("n2");
+            clientFilter.WaitForAssertion(() => Assert.Equal("n2", clientFilter.Instance.Value), TimeSpan.FromSeconds(2));
+            client.Render();
+            Assert.Equal("n2", clientFilter.Instance.Value);
         }
 
         [Fact]

@@ -22,6 +22,9 @@ namespace BlazorComponents.Tests
             Assert.Contains("Baja", items[1].TextContent);
             Assert.Contains("PC2 - luis", items[1].TextContent);
             Assert.Contains("30/11/2026 08:00:01", items[1].TextContent);
+
+            cut.Render(p => p.Add(x => x.trail, null));
+            Assert.Empty(cut.FindAll(".mud-timeline-item"));
         }
     }
 }

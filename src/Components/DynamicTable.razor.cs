@@ -30,9 +30,9 @@ namespace BlazorComponents.Components
                 // MudBlazor keeps it in its own parameter state, so it is handed through the field's
                 // parameters.
                 this.Filter.SetParametersAsync(ParameterView.FromDictionary(new Dictionary<string, object> { ["DebounceInterval"] = 300d }));
-                // Restores the filter text from the last PaginationChange this table built, so a
-                // re-render keeps what the user had searched.
-                this.Filter.Value = paginationChange.Filtro;
+                // Restores the filter text from the last PaginationChange this table built when the
+                // field has none, so a re-render keeps what the user had searched.
+                this.Filter.Value ??= paginationChange.Filtro;
                 this.Filter.OnDebounceIntervalElapsed = EventCallback.Factory.Create<string>(this, this.OnDebounceIntervalElapsed);
             }
 
@@ -134,15 +134,15 @@ namespace BlazorComponents.Components
         /// </summary>
         private void CalculatePages()
         {
-            // Any exception, such as null Data or a RowsPerPage of 0, is swallowed and the
-            // previous _totalPages value stays in use.
+            // Null Data counts as no rows; any exception, such as a RowsPerPage of 0, is swallowed
+            // and the previous _totalPages value stays in use.
             try
             {
                 //Si la tabla se controla con servidor el total de rows es por base
                 if (ServerLoading is true)
                     _totalPages = (TotalRows + RowsPerPage - 1) / RowsPerPage;
                 else
-                    _totalPages = (Data.Count() + RowsPerPage - 1) / RowsPerPage;
+                    _totalPages = ((Data?.Count() ?? 0) + RowsPerPage - 1) / RowsPerPage;
             }
             catch (Exception e)
             {
@@ -305,8 +305,8 @@ namespace BlazorComponents.Components
                             foreach (var operationChild in operation.MoreOptions)
                             {
                                 menu.OpenComponent<MudMenuItem>(50);
-                                menu.AddAttribute(51, "Color", "operation.Color");
-                                menu.AddAttribute(52, "Size", "Size.Small");
+                                menu.AddAttribute(51, "IconColor", operation.Color);
+                                menu.AddAttribute(52, "IconSize", Size.Small);
                                 menu.AddAttribute(53, "Icon", operationChild.Icon);
                                 menu.AddAttribute(54, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => operationChild.Action.Invoke(context)));
                                 menu.AddAttribute(55, "ChildContent", (RenderFragment)(item => item.AddContent(56, operationChild.Label)));

@@ -32,9 +32,9 @@ namespace BlazorComponents.Components
             }
             set
             {
-                // Null or malformed JSON is not guarded here; a literal "null" yields a null list,
-                // and then nothing is rendered.
-                trails = JsonConvert.DeserializeObject<List<Trail>>(value);
+                // A null string or a literal "null" yields a null list, and then nothing is rendered;
+                // malformed JSON is not guarded here.
+                trails = value is null ? null : JsonConvert.DeserializeObject<List<Trail>>(value);
             }
         }
 
