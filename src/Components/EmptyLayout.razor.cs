@@ -10,22 +10,22 @@ namespace BlazorComponents.Components
     /// </summary>
     public class EmptyLayout : LayoutComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Providers come before Body so dialogs, snackbars and popovers raised by the page have
             // a host to render into.
-            __builder.OpenComponent<MudThemeProvider>(0);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(1, "\r\n");
-            __builder.OpenComponent<MudDialogProvider>(2);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(3, "\r\n");
-            __builder.OpenComponent<MudSnackbarProvider>(4);
-            __builder.CloseComponent();
-            __builder.OpenComponent<MudPopoverProvider>(7);
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(5, "\r\n\r\n");
-            __builder.AddContent(6, Body);
+            builder.OpenComponent<MudThemeProvider>(0);
+            builder.CloseComponent();
+            builder.AddMarkupContent(1, "\r\n");
+            builder.OpenComponent<MudDialogProvider>(2);
+            builder.CloseComponent();
+            builder.AddMarkupContent(3, "\r\n");
+            builder.OpenComponent<MudSnackbarProvider>(4);
+            builder.CloseComponent();
+            builder.OpenComponent<MudPopoverProvider>(7);
+            builder.CloseComponent();
+            builder.AddMarkupContent(5, "\r\n\r\n");
+            builder.AddContent(6, Body);
         }
     }
 }

@@ -12,131 +12,131 @@ namespace BlazorComponents.Components
     /// </summary>
     public class MainContainer : ComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.AddMarkupContent(0, "<div style=\"background-color:var(--mud-palette-primary); height:104px;color:white\"></div>\r\n    ");
-            __builder.OpenElement(1, "div");
+            builder.AddMarkupContent(0, "<div style=\"background-color:var(--mud-palette-primary); height:104px;color:white\"></div>\r\n    ");
+            builder.OpenElement(1, "div");
             // The negative top margin pulls the card up over the 104px colored band so the band
             // shows behind the card's top edge.
-            __builder.AddAttribute(2, "style", "margin-top:-114px;height: calc(100vh - 80px);");
-            __builder.AddAttribute(3, "class", "animate__flash");
-            __builder.OpenComponent<MudCard>(4);
-            __builder.AddAttribute(5, "Class", "m-4");
+            builder.AddAttribute(2, "style", "margin-top:-114px;height: calc(100vh - 80px);");
+            builder.AddAttribute(3, "class", "animate__flash");
+            builder.OpenComponent<MudCard>(4);
+            builder.AddAttribute(5, "Class", "m-4");
             // The card is 28px shorter than its wrapper, leaving room for the m-4 margin, and
             // scrolls horizontally when content is wider.
-            __builder.AddAttribute(6, "Style", "height: calc(100vh - 108px); overflow-x:auto");
-            __builder.AddAttribute(7, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+            builder.AddAttribute(6, "Style", "height: calc(100vh - 108px); overflow-x:auto");
+            builder.AddAttribute(7, "ChildContent", (RenderFragment)(card =>
             {
-                __builder2.OpenComponent<MudCardHeader>(8);
-                __builder2.AddAttribute(9, "Class", "pb-0");
-                __builder2.AddAttribute(10, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                card.OpenComponent<MudCardHeader>(8);
+                card.AddAttribute(9, "Class", "pb-0");
+                card.AddAttribute(10, "ChildContent", (RenderFragment)(header =>
                 {
                     // With no BackRoute only a static icon is shown; any non-blank BackRoute turns
                     // it into a back-arrow button.
                     if (string.IsNullOrWhiteSpace(BackRoute))
                     {
-                        __builder3.OpenComponent<MudIcon>(11);
-                        __builder3.AddAttribute(12, "Icon", RuntimeHelpers.TypeCheck<string>(Icono));
-                        __builder3.AddAttribute(13, "Class", "mr-2");
-                        __builder3.AddAttribute(14, "Size", RuntimeHelpers.TypeCheck<Size>(Size.Medium));
-                        __builder3.CloseComponent();
+                        header.OpenComponent<MudIcon>(11);
+                        header.AddAttribute(12, "Icon", RuntimeHelpers.TypeCheck<string>(Icono));
+                        header.AddAttribute(13, "Class", "mr-2");
+                        header.AddAttribute(14, "Size", RuntimeHelpers.TypeCheck<Size>(Size.Medium));
+                        header.CloseComponent();
                     }
                     else
                     {
-                        __builder3.OpenComponent<MudIconButton>(15);
-                        __builder3.AddAttribute(16, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
-                        __builder3.AddAttribute(17, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        header.OpenComponent<MudIconButton>(15);
+                        header.AddAttribute(16, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
+                        header.AddAttribute(17, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
                         // Navigates within the app without forcing a full page load.
-                        __builder3.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
-                        __builder3.CloseComponent();
+                        header.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
+                        header.CloseComponent();
                     }
-                    __builder3.OpenElement(19, "h5");
-                    __builder3.AddAttribute(20, "class", "mt-2");
-                    __builder3.AddContent(21, Titulo);
-                    __builder3.CloseElement();
+                    header.OpenElement(19, "h5");
+                    header.AddAttribute(20, "class", "mt-2");
+                    header.AddContent(21, Titulo);
+                    header.CloseElement();
                 }));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(22, "\r\n        ");
-                __builder2.OpenComponent<MudCardContent>(23);
-                __builder2.AddAttribute(24, "Class", "pt-2 px-4 pb-4");
-                __builder2.AddAttribute(25, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                card.CloseComponent();
+                card.AddMarkupContent(22, "\r\n        ");
+                card.OpenComponent<MudCardContent>(23);
+                card.AddAttribute(24, "Class", "pt-2 px-4 pb-4");
+                card.AddAttribute(25, "ChildContent", (RenderFragment)(content =>
                 {
                     // Filters render above Content, and either may be omitted without leaving an
                     // empty placeholder.
                     if (Filters != null)
                     {
-                        __builder3.AddContent(26, Filters);
+                        content.AddContent(26, Filters);
                     }
                     if (Content != null)
                     {
-                        __builder3.AddContent(27, Content);
+                        content.AddContent(27, Content);
                     }
                 }));
-                __builder2.CloseComponent();
+                card.CloseComponent();
             }));
-            __builder.CloseComponent();
-            __builder.CloseElement();
+            builder.CloseComponent();
+            builder.CloseElement();
             // The page draws its own dimming layer because the drawer's built-in overlay is
             // disabled below.
             if (Open)
             {
-                __builder.AddMarkupContent(28, "<div class=\"ui-overlay-c\" style=\"elevation:0\"></div>");
+                builder.AddMarkupContent(28, "<div class=\"ui-overlay-c\" style=\"elevation:0\"></div>");
             }
-            __builder.OpenComponent<MudDrawer>(29);
-            __builder.AddAttribute(30, "Anchor", RuntimeHelpers.TypeCheck<Anchor>(Anchor.End));
-            __builder.AddAttribute(31, "Elevation", RuntimeHelpers.TypeCheck<int>(1));
+            builder.OpenComponent<MudDrawer>(29);
+            builder.AddAttribute(30, "Anchor", RuntimeHelpers.TypeCheck<Anchor>(Anchor.End));
+            builder.AddAttribute(31, "Elevation", RuntimeHelpers.TypeCheck<int>(1));
             // With the built-in overlay off, clicks outside the drawer do not close it; only the
             // header button or the parent changing Open does.
-            __builder.AddAttribute(32, "Overlay", RuntimeHelpers.TypeCheck<bool>(false));
-            __builder.AddAttribute(33, "Variant", RuntimeHelpers.TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
-            __builder.AddAttribute(34, "Width", RuntimeHelpers.TypeCheck<string>(DrawerSize));
-            __builder.AddAttribute(35, "Style", "margin-top:64px!important");
-            __builder.AddAttribute(36, "Open", RuntimeHelpers.TypeCheck<bool>(Open));
+            builder.AddAttribute(32, "Overlay", RuntimeHelpers.TypeCheck<bool>(false));
+            builder.AddAttribute(33, "Variant", RuntimeHelpers.TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
+            builder.AddAttribute(34, "Width", RuntimeHelpers.TypeCheck<string>(DrawerSize));
+            builder.AddAttribute(35, "Style", "margin-top:64px!important");
+            builder.AddAttribute(36, "Open", RuntimeHelpers.TypeCheck<bool>(Open));
             // Two-way binding writes the drawer's requested state back into Open locally; the
             // parent's value takes over again on its next render.
-            __builder.AddAttribute(37, "OpenChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => Open = __value, Open))));
-            __builder.AddAttribute(38, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+            builder.AddAttribute(37, "OpenChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => Open = __value, Open))));
+            builder.AddAttribute(38, "ChildContent", (RenderFragment)(drawer =>
             {
-                __builder2.OpenComponent<MudDrawerHeader>(39);
-                __builder2.AddAttribute(40, "Class", "ml-0 pl-0");
-                __builder2.AddAttribute(41, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                drawer.OpenComponent<MudDrawerHeader>(39);
+                drawer.AddAttribute(40, "Class", "ml-0 pl-0");
+                drawer.AddAttribute(41, "ChildContent", (RenderFragment)(drawerHeader =>
                 {
-                    __builder3.OpenComponent<MudText>(42);
-                    __builder3.AddAttribute(43, "Typo", RuntimeHelpers.TypeCheck<Typo>(Typo.h6));
-                    __builder3.AddAttribute(44, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder4) =>
+                    drawerHeader.OpenComponent<MudText>(42);
+                    drawerHeader.AddAttribute(43, "Typo", RuntimeHelpers.TypeCheck<Typo>(Typo.h6));
+                    drawerHeader.AddAttribute(44, "ChildContent", (RenderFragment)(title =>
                     {
-                        __builder4.OpenComponent<MudIconButton>(45);
-                        __builder4.AddAttribute(46, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
-                        __builder4.AddAttribute(47, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        title.OpenComponent<MudIconButton>(45);
+                        title.AddAttribute(46, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
+                        title.AddAttribute(47, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
                         // Closing only raises OnCloseDrawer; the parent must set Open to false,
                         // since this button does not change Open itself.
-                        __builder4.AddAttribute(48, "OnClick", RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync())));
-                        __builder4.CloseComponent();
-                        __builder4.AddMarkupContent(49, "\r\n            ");
-                        __builder4.AddContent(50, TituloDrawer);
+                        title.AddAttribute(48, "OnClick", RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync())));
+                        title.CloseComponent();
+                        title.AddMarkupContent(49, "\r\n            ");
+                        title.AddContent(50, TituloDrawer);
                     }));
-                    __builder3.CloseComponent();
+                    drawerHeader.CloseComponent();
                 }));
-                __builder2.CloseComponent();
-                __builder2.AddMarkupContent(51, "\r\n    ");
-                __builder2.OpenComponent<MudDrawerContainer>(52);
+                drawer.CloseComponent();
+                drawer.AddMarkupContent(51, "\r\n    ");
+                drawer.OpenComponent<MudDrawerContainer>(52);
                 // Bottom padding keeps the last drawer items clear of the 64px top offset applied
                 // to the drawer.
-                __builder2.AddAttribute(53, "Style", "padding-bottom:80px");
-                __builder2.AddAttribute(54, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder3) =>
+                drawer.AddAttribute(53, "Style", "padding-bottom:80px");
+                drawer.AddAttribute(54, "ChildContent", (RenderFragment)(container =>
                 {
                     if (DrawerContent != null)
                     {
-                        __builder3.AddContent(55, DrawerContent);
+                        container.AddContent(55, DrawerContent);
                     }
                 }));
-                __builder2.CloseComponent();
+                drawer.CloseComponent();
             }));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(56, "\r\n");
+            builder.CloseComponent();
+            builder.AddMarkupContent(56, "\r\n");
             // Fixed, full-screen semi-transparent layer used by the overlay div rendered while
             // Open is true.
-            __builder.AddMarkupContent(57, "<style>\r\n    .ui-overlay-c {\r\n        background: rgba(0, 0, 0, 0.5);\r\n        position: fixed;\r\n        width: 100%;\r\n        height: 100%;\r\n        top: 0;\r\n        left: 0;\r\n        text-align: center;\r\n    }\r\n</style>");
+            builder.AddMarkupContent(57, "<style>\r\n    .ui-overlay-c {\r\n        background: rgba(0, 0, 0, 0.5);\r\n        position: fixed;\r\n        width: 100%;\r\n        height: 100%;\r\n        top: 0;\r\n        left: 0;\r\n        text-align: center;\r\n    }\r\n</style>");
         }
 
         [Parameter]

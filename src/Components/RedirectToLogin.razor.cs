@@ -43,7 +43,7 @@ namespace BlazorComponents.Components
         /// <summary>
         /// Renders nothing; it exists only for the redirect side effect.
         /// </summary>
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         { }
     }
 }
