@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
@@ -36,16 +35,16 @@ namespace BlazorComponents.Components
                     if (string.IsNullOrWhiteSpace(BackRoute))
                     {
                         header.OpenComponent<MudIcon>(11);
-                        header.AddAttribute(12, "Icon", RuntimeHelpers.TypeCheck<string>(Icono));
+                        header.AddAttribute(12, "Icon", Icono);
                         header.AddAttribute(13, "Class", "mr-2");
-                        header.AddAttribute(14, "Size", RuntimeHelpers.TypeCheck<Size>(Size.Medium));
+                        header.AddAttribute(14, "Size", Size.Medium);
                         header.CloseComponent();
                     }
                     else
                     {
                         header.OpenComponent<MudIconButton>(15);
-                        header.AddAttribute(16, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
-                        header.AddAttribute(17, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        header.AddAttribute(16, "Color", Color.Dark);
+                        header.AddAttribute(17, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>");
                         // Navigates within the app without forcing a full page load.
                         header.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
                         header.CloseComponent();
@@ -83,18 +82,18 @@ namespace BlazorComponents.Components
                 builder.AddMarkupContent(28, "<div class=\"ui-overlay-c\" style=\"elevation:0\"></div>");
             }
             builder.OpenComponent<MudDrawer>(29);
-            builder.AddAttribute(30, "Anchor", RuntimeHelpers.TypeCheck<Anchor>(Anchor.End));
-            builder.AddAttribute(31, "Elevation", RuntimeHelpers.TypeCheck<int>(1));
+            builder.AddAttribute(30, "Anchor", Anchor.End);
+            builder.AddAttribute(31, "Elevation", 1);
             // With the built-in overlay off, clicks outside the drawer do not close it; only the
             // header button or the parent changing Open does.
-            builder.AddAttribute(32, "Overlay", RuntimeHelpers.TypeCheck<bool>(false));
-            builder.AddAttribute(33, "Variant", RuntimeHelpers.TypeCheck<DrawerVariant>(DrawerVariant.Temporary));
-            builder.AddAttribute(34, "Width", RuntimeHelpers.TypeCheck<string>(DrawerSize));
+            builder.AddAttribute(32, "Overlay", false);
+            builder.AddAttribute(33, "Variant", DrawerVariant.Temporary);
+            builder.AddAttribute(34, "Width", DrawerSize);
             builder.AddAttribute(35, "Style", "margin-top:64px!important");
-            builder.AddAttribute(36, "Open", RuntimeHelpers.TypeCheck<bool>(Open));
+            builder.AddAttribute(36, "Open", Open);
             // Two-way binding writes the drawer's requested state back into Open locally; the
             // parent's value takes over again on its next render.
-            builder.AddAttribute(37, "OpenChanged", RuntimeHelpers.TypeCheck<EventCallback<bool>>(EventCallback.Factory.Create<bool>(this, RuntimeHelpers.CreateInferredEventCallback(this, __value => Open = __value, Open))));
+            builder.AddAttribute(37, "OpenChanged", EventCallback.Factory.Create<bool>(this, value => Open = value));
             builder.AddAttribute(38, "ChildContent", (RenderFragment)(drawer =>
             {
                 drawer.OpenComponent<MudDrawerHeader>(39);
@@ -102,15 +101,15 @@ namespace BlazorComponents.Components
                 drawer.AddAttribute(41, "ChildContent", (RenderFragment)(drawerHeader =>
                 {
                     drawerHeader.OpenComponent<MudText>(42);
-                    drawerHeader.AddAttribute(43, "Typo", RuntimeHelpers.TypeCheck<Typo>(Typo.h6));
+                    drawerHeader.AddAttribute(43, "Typo", Typo.h6);
                     drawerHeader.AddAttribute(44, "ChildContent", (RenderFragment)(title =>
                     {
                         title.OpenComponent<MudIconButton>(45);
-                        title.AddAttribute(46, "Color", RuntimeHelpers.TypeCheck<Color>(Color.Dark));
-                        title.AddAttribute(47, "Icon", RuntimeHelpers.TypeCheck<string>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>"));
+                        title.AddAttribute(46, "Color", Color.Dark);
+                        title.AddAttribute(47, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>");
                         // Closing only raises OnCloseDrawer; the parent must set Open to false,
                         // since this button does not change Open itself.
-                        title.AddAttribute(48, "OnClick", RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync())));
+                        title.AddAttribute(48, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync()));
                         title.CloseComponent();
                         title.AddMarkupContent(49, "\r\n            ");
                         title.AddContent(50, TituloDrawer);
