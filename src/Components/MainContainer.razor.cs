@@ -44,7 +44,7 @@ namespace BlazorComponents.Components
                     {
                         header.OpenComponent<MudIconButton>(15);
                         header.AddAttribute(16, "Color", Color.Dark);
-                        header.AddAttribute(17, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>");
+                        header.AddAttribute(17, "Icon", Icons.Material.Filled.ArrowBack);
                         // Navigates within the app without forcing a full page load.
                         header.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
                         header.CloseComponent();
@@ -106,7 +106,7 @@ namespace BlazorComponents.Components
                     {
                         title.OpenComponent<MudIconButton>(45);
                         title.AddAttribute(46, "Color", Color.Dark);
-                        title.AddAttribute(47, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>");
+                        title.AddAttribute(47, "Icon", Icons.Material.Filled.ArrowBack);
                         // Closing only raises OnCloseDrawer; the parent must set Open to false,
                         // since this button does not change Open itself.
                         title.AddAttribute(48, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnCloseDrawer.InvokeAsync()));
