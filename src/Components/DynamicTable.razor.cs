@@ -7,8 +7,6 @@ using MudBlazor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reactive.Linq;
-using static MudBlazor.Colors;
 
 namespace BlazorComponents.Components
 {

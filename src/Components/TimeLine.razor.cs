@@ -1,4 +1,3 @@
-using BlazorComponents.Contracts;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
