@@ -75,11 +75,10 @@ namespace BlazorComponents.Components
 
 
         /// <summary>
-        /// The generic T here shadows the class's T; the returned delegate reads the named property
-        /// by reflection on the runtime type, and GetValue throws if the property name does not
-        /// exist.
+        /// The returned delegate reads the named property by reflection on the runtime type, and
+        /// GetValue throws if the property name does not exist.
         /// </summary>
-        private Func<T, object> GetFunc<T>(string property) => (x)=> x.GetType().GetProperty(property).GetValue(x);
+        private Func<T, object> GetFunc(string property) => (x)=> x.GetType().GetProperty(property).GetValue(x);
 
         /// <summary>
         /// Shared by the page-size selector and the filter debounce; both start again from the
@@ -142,7 +141,7 @@ namespace BlazorComponents.Components
                 else
                     _totalPages = ((Data?.Count() ?? 0) + RowsPerPage - 1) / RowsPerPage;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -203,7 +202,7 @@ namespace BlazorComponents.Components
             {
                 header.OpenComponent<MudTableSortLabel<T>>(sequence + 3);
                 header.AddAttribute(sequence + 4, "InitialDirection", direction);
-                header.AddAttribute(sequence + 5, "SortBy", GetFunc<T>(column.Definition));
+                header.AddAttribute(sequence + 5, "SortBy", GetFunc(column.Definition));
                 header.AddAttribute(sequence + 6, "ChildContent", (RenderFragment)(label => label.AddContent(sequence + 7, column.HeaderName)));
                 header.CloseComponent();
             }));
