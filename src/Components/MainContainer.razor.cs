@@ -46,7 +46,7 @@ namespace BlazorComponents.Components
                         header.AddAttribute(16, "Color", Color.Dark);
                         header.AddAttribute(17, "Icon", Icons.Material.Filled.ArrowBack);
                         // Navigates within the app without forcing a full page load.
-                        header.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => navigationManager.NavigateTo(BackRoute, false, false)));
+                        header.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Navigation.NavigateTo(BackRoute, false, false)));
                         header.CloseComponent();
                     }
                     header.OpenElement(19, "h5");
@@ -175,6 +175,6 @@ namespace BlazorComponents.Components
         public EventCallback<bool> OnCloseDrawer { get; set; }
 
         [Inject]
-        NavigationManager navigationManager { get; set; }
+        NavigationManager Navigation { get; set; }
     }
 }
