@@ -22,10 +22,10 @@ namespace BlazorComponents.Components
             builder.AddMarkupContent(3, "\r\n");
             builder.OpenComponent<MudSnackbarProvider>(4);
             builder.CloseComponent();
-            builder.OpenComponent<MudPopoverProvider>(7);
+            builder.OpenComponent<MudPopoverProvider>(5);
             builder.CloseComponent();
-            builder.AddMarkupContent(5, "\r\n\r\n");
-            builder.AddContent(6, Body);
+            builder.AddMarkupContent(6, "\r\n\r\n");
+            builder.AddContent(7, Body);
         }
     }
 }
